@@ -1,0 +1,25 @@
+using SoltaRia.GooPatient.Properties;
+using System;
+using System.Diagnostics;
+
+namespace SoltaRia.GooPatient.ViewModels
+{
+    public class BuyNowViewModel : ChildDialogScreen
+    {
+        /// <summary>
+        /// Opens the download page in the default browser; a failure to start it is shown to the
+        /// user instead of thrown.
+        /// </summary>
+        public static void Buy()
+        {
+            try
+            {
+                Process.Start("http://www.product-site.example/download/");
+            }
+            catch (Exception ex)
+            {
+                ShellViewModel.ShowError(ex.Message);
+            }
+        }
+    }
+}

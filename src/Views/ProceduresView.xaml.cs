@@ -1,0 +1,28 @@
+namespace SoltaRia.GooPatient.Views
+{
+    using System.Windows.Controls;
+
+    /// <summary>
+    /// Interaction logic for ProceduresView.xaml
+    /// </summary>
+    public partial class ProceduresView : UserControl
+    {
+        public ProceduresView()
+        {
+            this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// Both loops have empty bodies, so selection changes have no effect here.
+        /// </summary>
+        private void DataGridSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (var currentcell in e.RemovedItems)
+            {
+            }
+            foreach (var currentcell in e.AddedItems)
+            {
+            }
+        }
+    }
+}
