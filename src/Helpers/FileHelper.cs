@@ -63,7 +63,7 @@ namespace SoltaRia.GooPatient.Helpers
 
                 }
                 else
-                    Process.Start(file.Path);
+                    Process.Start(new ProcessStartInfo(file.Path) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -14,7 +14,7 @@ namespace SoltaRia.GooPatient.ViewModels
         {
             try
             {
-                Process.Start("http://www.product-site.example/download/");
+                Process.Start(new ProcessStartInfo("http://www.product-site.example/download/") { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -27,7 +27,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// Settings screen covering colour theme, interface language, database file location, backup
     /// and password.
     /// </summary>
-    public class OptionsViewModel : Screen
+    public partial class OptionsViewModel : Screen
     {
         /// <summary>
         /// The command parameter must be a bool, otherwise the cast throws.
@@ -41,7 +41,7 @@ namespace SoltaRia.GooPatient.ViewModels
         public ICommand Navigate { get; } = new DelegateCommand(o => {
             try
             {
-            System.Diagnostics.Process.Start(o.ToString());
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(o.ToString()) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -82,7 +82,7 @@ namespace SoltaRia.GooPatient.ViewModels
         protected override void OnViewLoaded(object view)
         {
             // Reapplies the stored base theme and palette every time the view loads.
-            ApplyBase(Settings.Default.IsLightPalette);
+            ApplyBase(!Settings.Default.IsLightPalette);
             ApplyPrimary(Swatches.FirstOrDefault(s => s.Name == Settings.Default.PaletteName));
             base.OnViewLoaded(view);
         }
@@ -291,6 +291,25 @@ namespace SoltaRia.GooPatient.ViewModels
 
         }
 
+
+    }
+
+    /// <summary>
+    /// Language choice for the options list. The flag is looked up by resource key at construction,
+    /// so Application.Current must exist then. A missing key makes FindResource throw; a resource
+    /// that is not a BitmapSource gives a null Flag.
+    /// </summary>
+    public class Langauge
+    {
+        public Langauge(string name, string flag)
+        {
+            Name = name;
+            Flag = Application.Current.FindResource(flag) as System.Windows.Media.Imaging.BitmapSource;
+        }
+
+
+        public string Name { get; set; }
+        public System.Windows.Media.ImageSource Flag { get; set; }
 
     }
 }

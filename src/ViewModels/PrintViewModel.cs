@@ -19,7 +19,7 @@ namespace SoltaRia.GooPatient.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using SoltaRia.GooPatient.Controllers;
-    using SoltaRia.GooPatient.Reports;
+    using SoltaRia.GooPatient.Report;
 
     /// <summary>
     /// Turns a report control bound to this model into an XPS file and shows it in the document

@@ -70,7 +70,7 @@ namespace SoltaRia.GooPatient.Views
         {
             if (e.Uri != null)
             {
-                Process.Start(e.Uri.ToString());
+                Process.Start(new ProcessStartInfo(e.Uri.ToString()) { UseShellExecute = true });
             }
         }
     }

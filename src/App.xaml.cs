@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SoltaRia.GooPatient
+{
+    public partial class App : Application
+    {
+    }
+}
