@@ -52,6 +52,7 @@ namespace SoltaRia.GooPatient.ViewModels
             this.IsBusy = true;
             // A new, empty collection is set before loading, so the list starts out blank.
             this.Profiles = new ContinuousCollection<ProfileViewModel>();
+            this.NotifyOfPropertyChange("Profiles");
             Task.Run(
                 () =>
                     {

@@ -1,0 +1,8 @@
+namespace SoltaRia.GooPatient.Common
+{
+    public enum FilterMode
+    {
+        Search,
+        Tag
+    }
+}

@@ -1,0 +1,11 @@
+namespace SoltaRia.GooPatient.Data
+{
+    enum NotifyCollectionAction
+    {
+        Add,
+        Remove,
+        Replace,
+        Move,
+        Reset
+    }
+}

@@ -1,0 +1,6 @@
+namespace SoltaRia.GooPatient
+{
+    public interface IShell
+    {
+    }
+}

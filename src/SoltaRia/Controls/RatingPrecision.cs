@@ -1,0 +1,9 @@
+namespace SoltaRia.Controls
+{
+    public enum RatingPrecision
+    {
+        Item,
+        Half,
+        Exact
+    }
+}
