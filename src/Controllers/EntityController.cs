@@ -41,7 +41,7 @@ namespace SoltaRia.GooPatient.Controllers
                 Properties.Settings.Default.DataBasePath = Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "GooPatient", "goopatient.sqlite");
 
-            if(!File.Exists(Properties.Settings.Default.DataBasePath))
+            if(!System.IO.File.Exists(Properties.Settings.Default.DataBasePath))
                 Properties.Settings.Default.DataBasePath = Path.GetDirectoryName(
                     Process.GetCurrentProcess().MainModule.FileName) + @"\goopatient.sqlite";
 

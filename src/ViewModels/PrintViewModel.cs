@@ -69,11 +69,11 @@ namespace SoltaRia.GooPatient.ViewModels
                 string fileName = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "GooPatient", "fdoc.xps");
                 var directoryName = Path.GetDirectoryName(fileName);
 
-                if (File.Exists(fileName))
+                if (System.IO.File.Exists(fileName))
                 {
                     // Deleting first makes XpsDocument start from an empty package rather than
                     // opening the previous report.
-                    File.Delete(fileName);
+                    System.IO.File.Delete(fileName);
                 }
 
                 if (!Directory.Exists(directoryName))

@@ -1,0 +1,24 @@
+namespace SoltaRia.GooPatient.Controllers
+{
+    using Applications.Services;
+    using Domain;
+
+    public interface IEntityController
+    {
+        GooPatientContext GooPatientContext { get; set; }
+
+        IEntityService EntityService { get; set; }
+
+        bool HasChanges { get; }
+
+        void Initialize();
+
+        void Query();
+
+        void SetPassword(string password, string email);
+
+        void Shutdown();
+
+        bool Save();
+    }
+}

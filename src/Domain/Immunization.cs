@@ -1,0 +1,30 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using Caliburn.Micro;
+
+namespace SoltaRia.GooPatient.Domain
+{
+    [Table("Immunizations")]
+    public class Immunization : PropertyChangedBase
+    {
+        public Immunization()
+        {
+            ImmunizationId = Guid.NewGuid();
+        }
+
+        public Guid ImmunizationId { get; set; }
+
+        public Guid ProfileId { get; set; }
+
+        [Required]
+        [StringLength(100)]
+        public string Name { get; set; }
+
+        public DateTime? Date { get; set; }
+
+        public string Notes { get; set; }
+
+        public virtual Profile Profile { get; set; }
+    }
+}
