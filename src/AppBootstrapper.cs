@@ -5,6 +5,7 @@ using System.Windows.Interactivity;
 using SoltaRia.GooPatient.Applications.Services;
 using SoltaRia.GooPatient.Controllers;
 using SoltaRia.GooPatient.Domain;
+using Condition = SoltaRia.GooPatient.Domain.Condition;
 using SoltaRia.GooPatient.Properties;
 using SoltaRia.GooPatient.Report;
 using SoltaRia.GooPatient.Services;

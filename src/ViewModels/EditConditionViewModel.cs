@@ -1,4 +1,5 @@
 using SoltaRia.GooPatient.Domain;
+using Condition = SoltaRia.GooPatient.Domain.Condition;
 using System;
 using System.Windows;
 

@@ -1,6 +1,7 @@
 namespace SoltaRia.GooPatient.ViewModels
 {
     using SoltaRia.GooPatient.Domain;
+    using Condition = SoltaRia.GooPatient.Domain.Condition;
     using SoltaRia.GooPatient.Resources;
     using SoltaRia.GooPatient.Views;
 

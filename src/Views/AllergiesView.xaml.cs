@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace SoltaRia.GooPatient.Views
+{
+    public partial class AllergiesView : UserControl
+    {
+        public AllergiesView()
+        {
+            InitializeComponent();
+        }
+    }
+}
