@@ -132,6 +132,7 @@ namespace SoltaRia.GooPatient.ViewModels
             {
                 selectedFile = value;
                 NotifyOfPropertyChange("SelectedFile");
+                NotifyOfPropertyChange(() => CanOpenFile);
             }
         }
         public async void InsertTag()
