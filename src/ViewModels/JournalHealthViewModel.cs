@@ -743,7 +743,7 @@ namespace SoltaRia.GooPatient.ViewModels
                 if (t != null)
                 {
                     journal.Tags.Add(t);
-                    builder.Replace($"#{word}", $"#{t.TagId}");
+                    builder = new StringBuilder(System.Text.RegularExpressions.Regex.Replace(builder.ToString(), $@"#{word}(?!\w)", $"#{t.TagId}"));
                     if (!Tags.Contains(t))
                     {
                         Tags.Add(t);

@@ -76,9 +76,7 @@ namespace SoltaRia.GooPatient.Views
                 // Key.D3 is the '3' key, which also produces '#' with Shift; the character left of
                 // the caret is checked so a plain '3' is ignored.
                 case Key.D3:
-                    // Only the upper bound is checked; with the caret at 0 the start index is -1
-                    // and Substring throws.
-                    if (this.text.CaretIndex - 1 <= this.text.Text.Length &&
+                    if (this.text.CaretIndex > 0 && this.text.CaretIndex - 1 <= this.text.Text.Length &&
                         this.text.Text.Substring(this.text.CaretIndex - 1, 1) == "#")
                     {
                         this.tempCaretIndex = this.text.CaretIndex;
@@ -171,9 +169,8 @@ namespace SoltaRia.GooPatient.Views
                 tmp = Regex.Replace(tmp, @"^\S*", tag);
                 var tmp2 = this.text.Text.Substring(0, this.tempCaretIndex);
                 this.text.Text = tmp2 + tmp;
-                // Caret ends at its old position plus the tag length minus one, which matches the
-                // end of the tag only when one character was typed after '#'.
-                this.text.CaretIndex = tmpCaretIndex + tag.Length - 1;
+                // Caret ends at the end of the inserted tag.
+                this.text.CaretIndex = this.tempCaretIndex + tag.Length;
                 this.text.Focus();
                 this.isSetTag = false;
             }

@@ -215,7 +215,7 @@ namespace SoltaRia.Controls
         }
 
         /// <summary>
-        /// The tag runs from the first "&lt;" to the first "&gt;". Returns false when there is no
+        /// The tag runs from the first "&lt;" to the next "&gt;". Returns false when there is no
         /// tag or no matching closing tag.
         /// </summary>
         private static bool GetTokenInfo(string value, out string token, out int startIndex, out int endIndex)
@@ -224,7 +224,7 @@ namespace SoltaRia.Controls
             endIndex = -1;
 
             startIndex = value.IndexOf("<");
-            int closingBracket = value.IndexOf(">");
+            int closingBracket = startIndex < 0 ? -1 : value.IndexOf(">", startIndex);
 
             if (startIndex < 0)
             {
