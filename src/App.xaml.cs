@@ -1,7 +1,5 @@
 using System.Windows;
 
-[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
-
 namespace SoltaRia.GooPatient
 {
     public partial class App : Application

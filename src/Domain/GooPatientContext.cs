@@ -46,7 +46,10 @@ namespace SoltaRia.GooPatient.Domain
 
         public void DeleteObject(object entity)
         {
-            Set(ObjectContext.GetObjectType(entity.GetType())).Remove(entity);
+            if (Entry(entity).State != EntityState.Detached)
+            {
+                Set(ObjectContext.GetObjectType(entity.GetType())).Remove(entity);
+            }
         }
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)

@@ -83,7 +83,7 @@ namespace SoltaRia.GooPatient.Domain
         public static IEnumerable<string> GetTagsWords(string text)
         {
             return Regex.Matches(text ?? string.Empty, @"#(\w+)").Cast<Match>().Select(m => m.Groups[1].Value)
-                .Distinct().ToList();
+                .Distinct(StringComparer.OrdinalIgnoreCase).OrderByDescending(w => w.Length).ToList();
         }
 
         public static string GetRealText(string text, IEnumerable<Tag> tags)

@@ -99,7 +99,7 @@ namespace SoltaRia.GooPatient.ViewModels
         }
 
         /// <summary>
-        /// Marks the entity for deletion in the context and drops it from the view list; nothing is
+        /// Marks the entity for deletion in the context and drops it from both lists; nothing is
         /// saved here, so the deletion persists only on a later Save.
         /// </summary>
         public void Remove(object o)
@@ -107,6 +107,7 @@ namespace SoltaRia.GooPatient.ViewModels
             if (this.SelectedItem != null)
             {
                 IoC.Get<IEntityController>().GooPatientContext.DeleteObject(this.SelectedItem);
+                this.ProfileItems.Remove(this.SelectedItem);
                 this.Items.Remove(this.SelectedItem);
             }
         }

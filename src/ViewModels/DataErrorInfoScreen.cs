@@ -50,8 +50,6 @@ namespace SoltaRia.GooPatient.ViewModels
         /// </summary>
         public virtual bool HasChanges()
         {
-            var hasChanges = Context.ChangeTracker.HasChanges();
-
             // in theory, if the ObjectState.Modified was changed manually,
             // we can not know if the holding objects have actually changed,
             // so we need to check manually
@@ -59,6 +57,8 @@ namespace SoltaRia.GooPatient.ViewModels
             {
                 Entry.CheckIfPropertiesChanged();
             }
+
+            var hasChanges = Context.ChangeTracker.HasChanges();
 
             // A detached item is new to the context, so it always counts as changed.
             if (Entry.State == EntityState.Detached)

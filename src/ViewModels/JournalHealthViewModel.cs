@@ -743,7 +743,7 @@ namespace SoltaRia.GooPatient.ViewModels
                 if (t != null)
                 {
                     journal.Tags.Add(t);
-                    builder = new StringBuilder(System.Text.RegularExpressions.Regex.Replace(builder.ToString(), $@"#{word}(?!\w)", $"#{t.TagId}"));
+                    builder = new StringBuilder(System.Text.RegularExpressions.Regex.Replace(builder.ToString(), $@"#{word}(?!\w)", $"#{t.TagId}", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
                     if (!Tags.Contains(t))
                     {
                         Tags.Add(t);
