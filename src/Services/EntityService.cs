@@ -57,6 +57,7 @@ namespace SoltaRia.GooPatient.Services
             // Tags and files are loaded together with journals so their navigation lists are
             // filled.
             entities.JournalHealth.Include("Tags").Include("Files").Load();
+            entities.Tags.Load();
             entities.Allergies.Load();
             entities.Conditions.Load();
             entities.Medications.Load();

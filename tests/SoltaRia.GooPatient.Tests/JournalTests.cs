@@ -24,6 +24,7 @@ namespace SoltaRia.GooPatient.Tests
                 {
                     var profile = new Profile { ProfileName = owner };
                     db.JournalHealth.Add(new Journal { Profile = profile, Tags = { new Tag { Name = tag, Profile = profile } } });
+                    db.Tags.Add(new Tag { Name = "Cough", Profile = profile });
                 }
             });
             return IoC.Get<IEntityService>().Profiles.Single(p => p.ProfileName == name);
@@ -35,6 +36,8 @@ namespace SoltaRia.GooPatient.Tests
             var anna = Seeded("Anna");
             var tags = IoC.Get<IEntityService>().Tags;
             Assert.Same(tags.Single(t => t.Name == "Back_Pain"), JournalHealthViewModel.SaveTag("back pain!", anna));
+            // A tag that no entry uses is loaded too, and reused.
+            Assert.Same(tags.Single(t => t.Name == "Cough" && t.ProfileId == anna.ProfileId), JournalHealthViewModel.SaveTag("COUGH", anna));
             var fever = JournalHealthViewModel.SaveTag("fever", anna);
             Assert.DoesNotContain(fever, tags);
             Assert.Equal((anna.ProfileId, "fever", (short)0), (fever.ProfileId, fever.Name, fever.Category));
@@ -62,7 +65,7 @@ namespace SoltaRia.GooPatient.Tests
                 var stored = db.JournalHealth.Include("Tags").Single(j => j.JournalId == journal.JournalId);
                 Assert.Equal(journal.Text, stored.Text);
                 Assert.Equal(ids.OrderBy(i => i), stored.Tags.Select(t => t.TagId).OrderBy(i => i));
-                Assert.Equal(4, db.Tags.Count());
+                Assert.Equal(6, db.Tags.Count());
             }
         }
 
