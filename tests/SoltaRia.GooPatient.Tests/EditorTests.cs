@@ -80,6 +80,12 @@ namespace SoltaRia.GooPatient.Tests
             {
                 Assert.Equal("Asthma", db.Conditions.Single().Name);
             }
+
+            // A new profile's entry is not stored yet: it leaves the profile's list, and nothing else.
+            var created = new Profile { ProfileName = "Ben", Conditions = { new Condition { Name = "Cold" } } };
+            var newList = new ConditionsViewModel(created, created.Conditions) { SelectedItem = created.Conditions.Single() };
+            newList.Remove();
+            Assert.Empty(created.Conditions);
         }
 
         [SkippableFact]
