@@ -26,6 +26,8 @@ namespace MahApps.Metro.SimpleChildWindow
             if (host == null)
             {
                 var content = (UIElement)window.Content;
+                // Kept while the content moves into the host, so that its bindings do not rebuild its views.
+                ((FrameworkElement)content).DataContext = window.DataContext;
                 window.Content = host = new OverlayHost();
                 host.Children.Add(content);
             }
