@@ -317,6 +317,7 @@ namespace SoltaRia.GooPatient.ViewModels
                 {
                     EntityController.Save();
                     editable.Refresh();
+                    RefreshTagsView();
                     // After a successful save, every listed journal that uses the tag re-announces
                     // TextTag so the new name shows.
                     var journals = Items.Where(i => editable.Journals.Contains(i.Journal));
@@ -607,8 +608,9 @@ namespace SoltaRia.GooPatient.ViewModels
                 journal.Text = SelectedTag.HashName;
             }
             var vm = new EditJournalViewModel(journal);
-            // The new journal is added to the service set only if its id is not already there. It
-            // is then added to the profile and the list, and saved through SaveJournalRecord.
+            // The new journal is added to the service set only if its id is not already there,
+            // which also adds it to the profile. It is then added to the list, and saved through
+            // SaveJournalRecord.
             vm.ViewClosingFinished += (o,e) =>
             {
                 if (vm.DialogResult)
@@ -621,7 +623,6 @@ namespace SoltaRia.GooPatient.ViewModels
                             list.Add(journal);
                         }
                     }
-                    profile.Journals.Add(journal);
                     Items.Add(new JournalViewModel(journal));
                     SaveJournalRecord(journal, vm);
                     RefreshView();

@@ -85,6 +85,10 @@ namespace SoltaRia.GooPatient.ViewModels
                 // The report must contain a FlowDocument named "fdoc"; without it the XPS has no
                 // pages.
                 IDocumentPaginatorSource documentPaginatorSource = Report.FindName("fdoc") as FlowDocument;
+                // Journals and Tag are set after the constructor, so the report's bindings read
+                // this model again before the document is written.
+                Report.DataContext = null;
+                Report.DataContext = this;
 
                 XpsDocument xpsDocument = new XpsDocument(fileName, FileAccess.ReadWrite);
                 var xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);

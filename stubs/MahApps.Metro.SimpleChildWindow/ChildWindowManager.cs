@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Documents;
+using System.Windows.Input;
 using System.Windows.Media;
 using MahApps.Metro.Controls;
 
@@ -46,6 +47,8 @@ namespace MahApps.Metro.SimpleChildWindow
             frame.SetResourceReference(Border.BackgroundProperty, "MaterialDesignPaper");
             frame.SetResourceReference(TextElement.ForegroundProperty, "MaterialDesignBody");
             var overlay = new Grid { Background = new SolidColorBrush(Color.FromArgb(0x80, 0, 0, 0)), Children = { frame } };
+            // The child window takes the keyboard from the content beneath once it is shown.
+            overlay.Loaded += (o, e) => dialog.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
             host.Children.Add(overlay);
             dialog.RemoveFromOverlay = () => { host.Children.Remove(overlay); panel.Children.Remove(dialog); };
             dialog.Closed = new TaskCompletionSource<bool>();
