@@ -21,7 +21,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// Edit dialog for one journal entry. It listens for FileMessage so that a file removed from
     /// elsewhere also leaves this dialog's Files list.
     /// </summary>
-    public partial class EditJournalViewModel : ChildDialogScreen, IHandle<FileMessage>
+    public class EditJournalViewModel : ChildDialogScreen, IHandle<FileMessage>
     {
         string tagFilter;
         Tag selectedTag;
@@ -132,7 +132,7 @@ namespace SoltaRia.GooPatient.ViewModels
             {
                 selectedFile = value;
                 NotifyOfPropertyChange("SelectedFile");
-                NotifyOfPropertyChange(() => CanOpenFile);
+                NotifyOfPropertyChange("CanOpenFile");
             }
         }
         public async void InsertTag()

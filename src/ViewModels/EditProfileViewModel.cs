@@ -17,7 +17,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// Edits a Profile in place: every property writes straight through to the entity, and the
     /// child list view models below share the same Profile and collections.
     /// </summary>
-    public partial class EditProfileViewModel : BaseEditModelItemViewModel<Profile>, System.ComponentModel.IDataErrorInfo
+    public class EditProfileViewModel : BaseEditModelItemViewModel<Profile>, System.ComponentModel.IDataErrorInfo
     {
         private readonly ProfileViewModel profileViewModel;
 

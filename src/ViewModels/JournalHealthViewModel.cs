@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -744,7 +745,8 @@ namespace SoltaRia.GooPatient.ViewModels
                 if (t != null)
                 {
                     journal.Tags.Add(t);
-                    builder = new StringBuilder(System.Text.RegularExpressions.Regex.Replace(builder.ToString(), $@"#{word}(?!\w)", $"#{t.TagId}", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+                    var text = Regex.Replace(builder.ToString(), $@"#{word}(?!\w)", $"#{t.TagId}", RegexOptions.IgnoreCase);
+                    builder = new StringBuilder(text);
                     if (!Tags.Contains(t))
                     {
                         Tags.Add(t);

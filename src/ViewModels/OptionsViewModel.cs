@@ -27,7 +27,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// Settings screen covering colour theme, interface language, database file location, backup
     /// and password.
     /// </summary>
-    public partial class OptionsViewModel : Screen
+    public class OptionsViewModel : Screen
     {
         /// <summary>
         /// The command parameter must be a bool, otherwise the cast throws.

@@ -15,7 +15,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// List item for one Profile. It relays changes to the journal collection as JournalsCount
     /// updates.
     /// </summary>
-    public partial class ProfileViewModel : Screen
+    public class ProfileViewModel : Screen
     {
         public ProfileViewModel(Profile profile)
         {

@@ -16,7 +16,7 @@ namespace SoltaRia.GooPatient.ViewModels
     /// Dialog for creating or renaming a tag. It also merges a renamed tag into an existing tag
     /// that has the same name.
     /// </summary>
-    public partial class TagViewModel : ChildDialogScreen
+    public class TagViewModel : ChildDialogScreen
     {
         private IEnumerable<Tag> tags;
 

@@ -1,12 +1,15 @@
-using MahApps.Metro.SimpleChildWindow;
-
 namespace SoltaRia.GooPatient.Views
 {
+    using MahApps.Metro.SimpleChildWindow;
+
+    /// <summary>
+    /// Interaction logic for EditEmergencyView.xaml
+    /// </summary>
     public partial class EditEmergencyView : ChildWindow
     {
         public EditEmergencyView()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }

@@ -1,12 +1,15 @@
-using MahApps.Metro.SimpleChildWindow;
-
 namespace SoltaRia.GooPatient.Views
 {
+    using MahApps.Metro.SimpleChildWindow;
+
+    /// <summary>
+    /// Interaction logic for EditImmunizationView.xaml
+    /// </summary>
     public partial class EditImmunizationView : ChildWindow
     {
         public EditImmunizationView()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }

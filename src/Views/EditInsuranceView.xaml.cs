@@ -1,12 +1,15 @@
-using MahApps.Metro.SimpleChildWindow;
-
 namespace SoltaRia.GooPatient.Views
 {
+    using MahApps.Metro.SimpleChildWindow;
+
+    /// <summary>
+    /// Interaction logic for EditInsuranceView.xaml
+    /// </summary>
     public partial class EditInsuranceView : ChildWindow
     {
         public EditInsuranceView()
         {
-            InitializeComponent();
+            this.InitializeComponent();
         }
     }
 }
