@@ -33,14 +33,15 @@ namespace SoltaRia.GooPatient
 
         /// <summary>
         /// The splash is shown with auto-close off and stays up until Configure closes it.
-        /// Initialize runs Configure, so the splash must exist first.
+        /// Initialize runs Configure, so the splash must exist first, and the settings are
+        /// upgraded before it so Configure reads the user's language.
         /// </summary>
         public AppBootstrapper():base(true)
         {
             splash = new SplashScreen("/Images/splash_family.png");
             splash.Show(false);
-            Initialize ();
             InitializeSettings();
+            Initialize ();
             // Closing the main window ends the application even if other windows are still open.
             Application.ShutdownMode = ShutdownMode.OnMainWindowClose;
         }

@@ -85,9 +85,9 @@ namespace SoltaRia.GooPatient
         {
             try
             {
-                // Takes the items before the first match. Current at the front, or an empty list,
-                // gives default.
-                return list.TakeWhile(x => !x.Equals(current)).Last();
+                // Takes the items before the first match. Current at the front or absent, or an
+                // empty list, gives default.
+                return list.Contains(current) ? list.TakeWhile(x => !x.Equals(current)).Last() : default(T);
             }
             catch
             {

@@ -88,7 +88,12 @@ namespace SoltaRia.GooPatient.Controllers
 
         public static bool CheckDataBase(string password)
         {
+            // A database file that is there but cannot be read is not taken as unprotected. A missing
+            // one is left to Initialize, which falls back to the default file.
+            var exists = System.IO.File.Exists(Properties.Settings.Default.DataBasePath);
             var security = new Security();
+            if(security.Failed && exists)
+                return false;
             if(string.IsNullOrEmpty(security.Dbpass))
                 return true;
 
@@ -114,11 +119,11 @@ namespace SoltaRia.GooPatient.Controllers
             return false;
         }
 
-        public void SetPassword(string password, string email)
+        public bool SetPassword(string password, string email)
         {
             var security = new Security();
             if(string.IsNullOrEmpty(email))
-                return;
+                return false;
 
             string pass = string.Empty;
             string salt = string.Empty;
@@ -162,11 +167,13 @@ namespace SoltaRia.GooPatient.Controllers
                     }
                     conn.Close();
                 }
+                return true;
             }
-            catch(Exception)
-            { }
-
-
+            catch(Exception ex)
+            {
+                IoC.Get<IEventAggregator>().PublishOnUIThread(new ErrorMessage(Messages.ShowErorr, ex.Message, "Oops! Something went wrong"));
+                return false;
+            }
         }
 
         public void Shutdown()
@@ -208,6 +215,7 @@ namespace SoltaRia.GooPatient.Controllers
         public string Dbpass = string.Empty;
         public string Dbemail = string.Empty;
         public string Salt = string.Empty;
+        public bool Failed;
 
         public Security()
         {
@@ -216,8 +224,7 @@ namespace SoltaRia.GooPatient.Controllers
                 using(SQLite.SQLiteConnection conn = new SQLite.SQLiteConnection(@"Data Source=" + Properties.Settings.Default.DataBasePath))
                 {
                     conn.Open();
-                    SQLite.SQLiteCommand command = new SQLite.SQLiteCommand("select * from Login", conn);
-
+                    using(SQLite.SQLiteCommand command = new SQLite.SQLiteCommand("select * from Login", conn))
                     using(SQLite.SQLiteDataReader reader = command.ExecuteReader())
                     {
                         while(reader.Read())
@@ -234,7 +241,9 @@ namespace SoltaRia.GooPatient.Controllers
                 }
             }
             catch(Exception)
-            { }
+            {
+                Failed = true;
+            }
         }
     }
 }

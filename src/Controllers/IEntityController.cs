@@ -15,7 +15,7 @@ namespace SoltaRia.GooPatient.Controllers
 
         void Query();
 
-        void SetPassword(string password, string email);
+        bool SetPassword(string password, string email);
 
         void Shutdown();
 

@@ -90,8 +90,7 @@ namespace SoltaRia.GooPatient.Controls
                 this.BeginAnimation(ScrollHorizontalOffsetProperty,
                     animationX, HandoffBehavior.Compose);
 
-                // Handled only when animating, so the built-in wheel scrolling does not also move
-                // the list.
+                // Handled, so the built-in wheel scrolling does not also move the list.
                 e.Handled = true;
             }
             else
@@ -116,6 +115,7 @@ namespace SoltaRia.GooPatient.Controls
             else
             {
                 ScrollViewer?.ScrollToVerticalOffset(toVerticalOffset);
+                e.Handled = true;
             }
         }
 

@@ -159,9 +159,10 @@ namespace SoltaRia.GooPatient.Helpers
 
             try
             {
+                // Disposing the writer closes the stream; nothing is written, so the caller's array
+                // stays as it was.
                 using (BinaryWriter binWriter = new BinaryWriter(stream))
                 {
-                    binWriter.Write(1);
                 }
             }
             catch (Exception ex)
@@ -401,7 +402,7 @@ namespace SoltaRia.GooPatient.Helpers
                 }
             }
             catch (Exception ex)
-            { string mess = ex.Message; }
+            { ShellViewModel.ShowError(ex.Message); }
             return Ret;
         }
 

@@ -17,12 +17,17 @@ namespace SoltaRia.GooPatient.Report
             var fs = File.OpenRead(Path.GetFullPath(templatePath));
 
             var pc = new System.Windows.Markup.ParserContext();
-            // This context is not passed to XamlReader.Load, so relative paths in the template are
-            // not resolved against its folder.
+            // Relative paths in the template are resolved against its folder.
             pc.BaseUri = new Uri(Path.GetDirectoryName(Path.GetFullPath(templatePath)) + @"\");
 
-            rootNode = XamlReader.Load(fs);
-            fs.Close();
+            try
+            {
+                rootNode = XamlReader.Load(fs, pc);
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             return rootNode;
         }
@@ -50,11 +55,16 @@ namespace SoltaRia.GooPatient.Report
             // The writer takes a sequence, so the single document is wrapped in one.
             fds.References.Add(documentReference);
 
-            xw.Write(fds.DocumentPaginator);
-
-            // The XPS document is closed before the package so its parts are flushed.
-            doc.Close();
-            package.Close();
+            try
+            {
+                xw.Write(fds.DocumentPaginator);
+            }
+            finally
+            {
+                // The XPS document is closed before the package so its parts are flushed.
+                doc.Close();
+                package.Close();
+            }
         }
     }
 }

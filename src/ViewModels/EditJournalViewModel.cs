@@ -60,11 +60,12 @@ namespace SoltaRia.GooPatient.ViewModels
 
                 if (TagsView != null && !string.IsNullOrEmpty(value))
                 {
-                    // Picks the first tag in the view whose name starts with the typed text,
-                    // ignoring case. For example, "he" selects "Headache" ahead of "Heart" because
-                    // the view is sorted by name. SelectedTag becomes null when no tag matches.
-                    SelectedTag=TagsView.Cast<Tag>().FirstOrDefault(t => t.Name.ToLower().StartsWith(value.ToLower()));
+                    // The view is filtered by the new text first. Then the first tag in it whose
+                    // name starts with the typed text, ignoring case, is picked. For example, "he"
+                    // selects "Headache" ahead of "Heart" because the view is sorted by name.
+                    // SelectedTag becomes null when no tag matches.
                     TagsView.Refresh();
+                    SelectedTag=TagsView.Cast<Tag>().FirstOrDefault(t => t.Name.ToLower().StartsWith(value.ToLower()));
                 }
             }
         }

@@ -129,8 +129,8 @@ namespace SoltaRia.GooPatient.ViewModels
             }
             set
             {
-                // Only 0 stores true (positive); any other value stores false.
-                this.Profile.Rh = value == 0;
+                // 0 stores true (positive), -1 (unknown) stores null and any other value false.
+                this.Profile.Rh = value == -1 ? (bool?)null : value == 0;
             }
         }
 

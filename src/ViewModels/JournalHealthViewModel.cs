@@ -115,7 +115,10 @@ namespace SoltaRia.GooPatient.ViewModels
         private void LoadJournals()
         {
             // The service lookup runs on a worker thread and Wait blocks the caller until it
-            // finishes. Journals already in profile.Journals are then added as well.
+            // finishes. What it found is added here, on the caller's thread, which the worker could
+            // not reach while Wait blocks it. Journals already in profile.Journals are then added
+            // as well.
+            JournalViewModel[] found = { };
             Task.Factory.StartNew(() =>
             {
                 // The database query runs only when the service holds no journals for this profile
@@ -126,9 +129,10 @@ namespace SoltaRia.GooPatient.ViewModels
                         .Include(j => j.Profile)
                         .Include(t => t.Tags)
                         .Include(f => f.Files).ToArray();
-                    Items.AddRange(journals.Select(j => new JournalViewModel(j)));
+                    found = journals.Select(j => new JournalViewModel(j)).ToArray();
                 }
             }).Wait();
+            Items.AddRange(found);
             Items.AddRange(profile.Journals.Select(j => new JournalViewModel(j)));
         }
 

@@ -268,10 +268,10 @@ namespace SoltaRia.GooPatient.ViewModels
                 var result = await DialogManager.ShowLoginAsync(mainWindow, string.Empty, infoText, settings);
                 // A null result means the dialog was cancelled, and the password is left
                 // unchanged.
-                if (result != null)
+                // The new password and the e-mail address are stored together; a failed store
+                // shows no confirmation.
+                if (result != null && IoC.Get<IEntityController>().SetPassword(result.Password, result.Username))
                 {
-                    // The new password and the e-mail address are stored together.
-                    IoC.Get<IEntityController>().SetPassword(result.Password, result.Username);
                     var setting = new MetroDialogSettings()
                     {
                         CustomResourceDictionary = new ResourceDictionary()

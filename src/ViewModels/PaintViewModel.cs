@@ -87,10 +87,15 @@ namespace SoltaRia.GooPatient.ViewModels
             }
 
             // A new image drops old strokes and resets rotation and flips, so marks never outlive
-            // the picture they were drawn on.
+            // the picture they were drawn on. A built-in body image has no file of its own, so the
+            // drawing is not saved over the file loaded before it.
             set
             {
                 this.sourceImage = value;
+                if (this.BodyImages.Contains(value))
+                {
+                    this.SourcePath = null;
+                }
                 this.NotifyOfPropertyChange("SourceImage");
                 this.ClearMethod(null);
                 this.Reset();
@@ -361,7 +366,7 @@ namespace SoltaRia.GooPatient.ViewModels
             // keep the size.
             if ((this.AngleRotate / 90) % 2 != 0)
             {
-                tmpSize = new Size((int)this.InkCanvas.ActualHeight, (int)this.InkCanvas.ActualWidth);
+                tmpSize = new Size((int)Math.Round(this.InkCanvas.ActualHeight), (int)Math.Round(this.InkCanvas.ActualWidth));
             }
             var target = new RenderTargetBitmap(
                 (int)tmpSize.Width,

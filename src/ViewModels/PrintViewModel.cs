@@ -31,6 +31,8 @@ namespace SoltaRia.GooPatient.ViewModels
         #region Fields
 
         private UserControl reporty;
+
+        private XpsDocument xpsDocument;
        
         #endregion Fields
 
@@ -59,6 +61,19 @@ namespace SoltaRia.GooPatient.ViewModels
             base.OnViewLoaded(view);
             LoadDocument();
             
+        }
+
+        /// <summary>
+        /// The viewer reads the document's pages as they are shown, so it is closed only with the
+        /// preview, whether or not it was written in full.
+        /// </summary>
+        protected override void OnDeactivate(bool close)
+        {
+            if (close)
+            {
+                xpsDocument?.Close();
+            }
+            base.OnDeactivate(close);
         }
 
         private void LoadDocument()
@@ -90,7 +105,7 @@ namespace SoltaRia.GooPatient.ViewModels
                 Report.DataContext = null;
                 Report.DataContext = this;
 
-                XpsDocument xpsDocument = new XpsDocument(fileName, FileAccess.ReadWrite);
+                xpsDocument = new XpsDocument(fileName, FileAccess.ReadWrite);
                 var xpsWriter = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
 
                 if (documentPaginatorSource != null)
@@ -121,10 +136,6 @@ namespace SoltaRia.GooPatient.ViewModels
                 {
                     DocumentViewer.Document = xpsDocument.GetFixedDocumentSequence();
                 }
-
-                // Closed after the viewer takes the sequence; the loaded pages stay visible after
-                // close.
-                xpsDocument.Close();
             }
             catch (Exception ex)
             {
@@ -188,9 +199,9 @@ namespace SoltaRia.GooPatient.ViewModels
             {
                 if (this.Profile.DOB.HasValue)
                 {
-                    // Counts years only, so the age is one too high before this year's birthday
-                    // comes round.
-                    return string.Format(Strings.AgeColon, (DateTime.Today.Year - this.Profile.DOB.Value.Year));
+                    // Whole years: one less until this year's birthday comes round.
+                    var age = DateTime.Today.Year - this.Profile.DOB.Value.Year;
+                    return string.Format(Strings.AgeColon, this.Profile.DOB.Value.Date > DateTime.Today.AddYears(-age) ? age - 1 : age);
                 }
 
                 return string.Empty;

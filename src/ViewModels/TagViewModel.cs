@@ -83,6 +83,11 @@ namespace SoltaRia.GooPatient.ViewModels
                         IoC.Get<IEntityController>().Save();
                         IoC.Get<IEventAggregator>().PublishOnUIThread(new TagMessage(Messages.DeleteTag, Tag));
                     }
+                    else
+                    {
+                        // A declined merge keeps the dialog open for another name.
+                        return;
+                    }
                 }
                 else
                 {

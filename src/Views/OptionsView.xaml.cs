@@ -20,10 +20,12 @@ namespace SoltaRia.GooPatient.Views
         /// </summary>
         private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
         {
-            var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
-            if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            using (var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog())
             {
-                Properties.Settings.Default.FilesPath = folderBrowserDialog.SelectedPath;
+                if (folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    Properties.Settings.Default.FilesPath = folderBrowserDialog.SelectedPath;
+                }
             }
         }
     }

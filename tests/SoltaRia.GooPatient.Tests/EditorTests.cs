@@ -1,8 +1,12 @@
+using System;
 using System.Data.Entity;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Caliburn.Micro;
 using SoltaRia.GooPatient.Common;
 using SoltaRia.GooPatient.Domain;
+using SoltaRia.GooPatient.Resources;
 using SoltaRia.GooPatient.ViewModels;
 using Xunit;
 
@@ -48,10 +52,25 @@ namespace SoltaRia.GooPatient.Tests
             Assert.Equal((false, 1), (editor.Profile.Rh, editor.Rh));
             editor.Rh = 0;
             Assert.Equal((true, 0), (editor.Profile.Rh, editor.Rh));
+            editor.Rh = -1;
+            Assert.Equal(((bool?)null, -1), (editor.Profile.Rh, editor.Rh));
             editor.Male = true;
             Assert.Equal((true, true, false), (editor.Profile.Sex, editor.Male, editor.Female));
             editor.Female = true;
             Assert.Equal((false, false, true), (editor.Profile.Sex, editor.Male, editor.Female));
+        }
+
+        // Job 18: the printed age counts whole years (the report itself needs WPF).
+        [Fact]
+        public void ThePrintedAgeCountsOnlyBirthdaysThatHaveComeRound()
+        {
+            var report = (PrintViewModel)RuntimeHelpers.GetUninitializedObject(typeof(PrintViewModel));
+            var profile = new Profile();
+            typeof(PrintViewModel).GetField("<Profile>k__BackingField", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(report, profile);
+            profile.DOB = DateTime.Today.AddYears(-30);
+            Assert.Equal(string.Format(Strings.AgeColon, 30), report.Age);
+            profile.DOB = DateTime.Today.AddYears(-30).AddDays(1);
+            Assert.Equal(string.Format(Strings.AgeColon, 29), report.Age);
         }
 
         [SkippableFact]

@@ -1,5 +1,7 @@
+using SoltaRia.GooPatient.Common;
 using SoltaRia.GooPatient.Controllers;
 using SoltaRia.GooPatient.Helpers;
+using SoltaRia.GooPatient.Properties;
 using Xunit;
 
 namespace SoltaRia.GooPatient.Tests
@@ -13,7 +15,7 @@ namespace SoltaRia.GooPatient.Tests
             var controller = Program.Open();
             Assert.True(EntityController.CheckDataBase(""));
 
-            controller.SetPassword("secret", "anna@example.com");
+            Assert.True(controller.SetPassword("secret", "anna@example.com"));
             Assert.True(EntityController.CheckDataBase("secret"));
             Assert.False(EntityController.CheckDataBase("Secret"));
             Assert.False(EntityController.CheckDataBase(""));
@@ -21,6 +23,22 @@ namespace SoltaRia.GooPatient.Tests
             Assert.False(EntityController.CheckDataBase(Password.CalculateMD5Hash("ben@example.com")));
 
             controller.SetPassword("", "anna@example.com");
+            Assert.True(EntityController.CheckDataBase(""));
+        }
+
+        [SkippableFact]
+        public void AFileThatCannotBeReadOpensForNoPasswordAndTakesNone()
+        {
+            var controller = Program.Open();
+            var recorder = new Recorder();
+            System.IO.File.WriteAllText(Settings.Default.DataBasePath, "not a database");
+            Assert.False(EntityController.CheckDataBase(""));
+            Assert.False(EntityController.CheckDataBase("secret"));
+            Assert.False(controller.SetPassword("secret", "anna@example.com"));
+            Assert.IsType<ErrorMessage>(Assert.Single(recorder.Messages));
+
+            // No file chosen yet (the first start): loading goes on and picks the default database.
+            Settings.Default.DataBasePath = "";
             Assert.True(EntityController.CheckDataBase(""));
         }
     }

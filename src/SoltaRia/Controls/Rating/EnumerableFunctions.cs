@@ -73,9 +73,10 @@ namespace SoltaRia.Controls.Rating
                         var second = tuple.Value;
 
                         // A share ending at or below percent gives 1, one starting at or above it
-                        // gives 0. For [1,1,1] and 0.5 the results are 1, 0.5, 0.
+                        // gives 0, and the share that percent falls in gives the part of it that is
+                        // covered. For [1,1,1] and 0.5 the results are 1, 0.5, 0.
                         if (percent > first && first + second> percent)
-                            return (percent - first) * total;
+                            return (percent - first) / second;
                         if (percent <= first )
                             return 0;
                         return 1.0;
